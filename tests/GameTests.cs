@@ -54,9 +54,11 @@ namespace DestinedToFall.Tests
         private void Frame(params Keys[] held)
         {
             Hold(held);
-            typeof(Game).GetMethod("Update", All).Invoke(game, new object[] { new GameTime() });
-            typeof(Game).GetMethod("Draw", All).Invoke(game, new object[] { new GameTime() });
+            Call("Update");
+            Call("Draw");
         }
+
+        private void Call(string method) => typeof(Game).GetMethod(method, All).Invoke(game, new object[] { new GameTime() });
 
         private void Ride()
         {
@@ -69,9 +71,9 @@ namespace DestinedToFall.Tests
         /// </summary>
         private Color[] Render()
         {
-            var target = new RenderTarget2D(game.GraphicsDevice, 1280, 720);
+            using var target = new RenderTarget2D(game.GraphicsDevice, 1280, 720);
             game.GraphicsDevice.SetRenderTarget(target);
-            typeof(Game).GetMethod("Draw", All).Invoke(game, new object[] { new GameTime() });
+            Call("Draw");
             game.GraphicsDevice.SetRenderTarget(null);
             var pixels = new Color[1280 * 720];
             target.GetData(pixels);
@@ -79,13 +81,20 @@ namespace DestinedToFall.Tests
         }
 
         /// <summary>
-        /// The left edge of the white text between two rows, or -1 where there is none.
+        /// Asserts that white text as wide as the given text is drawn at scale 4 from the given
+        /// point, by finding the left edge of the white pixels in its rows.
         /// </summary>
-        private static int TextLeft(Color[] pixels, float top, float bottom)
+        private void AssertText(Color[] pixels, string text, float left, float top)
         {
-            return Enumerable.Range((int)top, (int)(bottom - top)).SelectMany(y => Enumerable.Range(0, 1280)
+            int edge = Enumerable.Range((int)top, (int)(Font.MeasureString(text).Y * 4)).SelectMany(y => Enumerable.Range(0, 1280)
                 .Where(x => pixels[y * 1280 + x].R > 200 && pixels[y * 1280 + x].G > 200 && pixels[y * 1280 + x].B > 200))
                 .DefaultIfEmpty(-1).Min();
+            Assert.InRange(edge, left - 4, left + 4);
+        }
+
+        private void AssertSpook(string line)
+        {
+            AssertText(Render(), line, 640 - Font.MeasureString(line).X * 2, 360 - Font.MeasureString(line).Y * 2);
         }
 
         private static bool Played(SoundEffect effect)
@@ -233,9 +242,8 @@ namespace DestinedToFall.Tests
             Ride();
             Set("WheelPosition", new Vector2(69 * 64 + 10, 0));
             var pixels = Render();
-            float height = Font.MeasureString("69m").Y * 4;
-            Assert.InRange(TextLeft(pixels, 8, 8 + height), 1272 - Font.MeasureString("69m").X * 4, 1280 - Font.MeasureString("69m").X * 4);
-            Assert.NotEqual(-1, TextLeft(pixels, height + 16, height * 2 + 16));
+            AssertText(pixels, "69m", 1272 - Font.MeasureString("69m").X * 4, 8);
+            AssertText(pixels, "nice", 1272 - Font.MeasureString("nice").X * 4, (Font.MeasureString("69m").Y + 4) * 4);
 
             Set("WheelPosition", new Vector2(6400, 0));
             Frame();
@@ -244,7 +252,7 @@ namespace DestinedToFall.Tests
             win.Stop();
             Frame();
             Assert.Equal(SoundState.Stopped, win.State);
-            Assert.InRange(TextLeft(Render(), 8, 8 + height), 1272 - Font.MeasureString("You Win!").X * 4, 1280 - Font.MeasureString("You Win!").X * 4);
+            AssertText(Render(), "You Win!", 1272 - Font.MeasureString("You Win!").X * 4, 8);
         }
 
         [Fact]
@@ -260,9 +268,7 @@ namespace DestinedToFall.Tests
             Assert.Equal(-160, Camera.Position.X);
             Assert.Equal(MediaState.Playing, MediaPlayer.State);
 
-            string line = "a good episode of the Big Bang Theory?";
-            Vector2 size = Font.MeasureString(line) * 4;
-            Assert.InRange(TextLeft(Render(), 360 - size.Y / 2, 360 + size.Y / 2), 636 - size.X / 2, 644 - size.X / 2);
+            AssertSpook("a good episode of the Big Bang Theory?");
             for (int i = 0; i < 158; i++)
                 Frame();
             Assert.Equal(1, Get<float>("spookAlpha"));
@@ -277,9 +283,7 @@ namespace DestinedToFall.Tests
             Set("timesGoneLeft", 14);
             Set("WheelPosition", new Vector2(-320, 0));
             Frame();
-
-            Vector2 size = Font.MeasureString("...") * 4;
-            Assert.InRange(TextLeft(Render(), 360 - size.Y / 2, 360 + size.Y / 2), 636 - size.X / 2, 644 - size.X / 2);
+            AssertSpook("...");
         }
 
         [Fact]
