@@ -92,6 +92,11 @@ namespace DestinedToFall.Tests
             Assert.InRange(edge, left - 4, left + 4);
         }
 
+        private void AssertHud(Color[] pixels, string text, float top)
+        {
+            AssertText(pixels, text, 1272 - Font.MeasureString(text).X * 4, top);
+        }
+
         private void AssertSpook(string line)
         {
             AssertText(Render(), line, 640 - Font.MeasureString(line).X * 2, 360 - Font.MeasureString(line).Y * 2);
@@ -242,8 +247,8 @@ namespace DestinedToFall.Tests
             Ride();
             Set("WheelPosition", new Vector2(69 * 64 + 10, 0));
             var pixels = Render();
-            AssertText(pixels, "69m", 1272 - Font.MeasureString("69m").X * 4, 8);
-            AssertText(pixels, "nice", 1272 - Font.MeasureString("nice").X * 4, (Font.MeasureString("69m").Y + 4) * 4);
+            AssertHud(pixels, "69m", 8);
+            AssertHud(pixels, "nice", (Font.MeasureString("69m").Y + 4) * 4);
 
             Set("WheelPosition", new Vector2(6400, 0));
             Frame();
@@ -252,7 +257,7 @@ namespace DestinedToFall.Tests
             win.Stop();
             Frame();
             Assert.Equal(SoundState.Stopped, win.State);
-            AssertText(Render(), "You Win!", 1272 - Font.MeasureString("You Win!").X * 4, 8);
+            AssertHud(Render(), "You Win!", 8);
         }
 
         [Fact]
@@ -268,6 +273,7 @@ namespace DestinedToFall.Tests
             Assert.Equal(-160, Camera.Position.X);
             Assert.Equal(MediaState.Playing, MediaPlayer.State);
 
+            // Eight words hold the line for 160 draws; this frame and the check's render are two.
             AssertSpook("a good episode of the Big Bang Theory?");
             for (int i = 0; i < 158; i++)
                 Frame();
