@@ -114,6 +114,7 @@ namespace DestinedToFall
         private const float MaxVelocity = 5;
         private float Tilt = 0;
         private bool isCrashed = false;
+        private volatile bool isResetDue = false;
 
         // Win
         private bool Win = false;
@@ -257,6 +258,14 @@ namespace DestinedToFall
                 isFirstRun = false;
             }
 
+            // A crash's reset is only marked due by its pool thread; it runs here, on the game
+            // thread.
+            if (isResetDue)
+            {
+                isResetDue = false;
+                Reset();
+            }
+
             KeyboardState kbState = Keyboard.GetState();
             GamePadState padState = GamePad.GetState(PlayerIndex.One);
 
@@ -373,13 +382,12 @@ namespace DestinedToFall
                     CrashSounds[r.Next(0, 2)].Play(0.3f, 0, 0);
                     CycleStone.Stop();
 
-                    // The reset runs on a pool thread after 1.5 s and writes game fields from
-                    // there, outside the game loop.
+                    // A pool thread waits 1.5 s and then marks the reset due for the next update.
                     Task.Run(() =>
                     {
                         Thread.Sleep(1500);
 
-                        Reset();
+                        isResetDue = true;
                     });
                 }
             }
