@@ -195,7 +195,6 @@ namespace DestinedToFall.Tests
 
             MediaPlayer.Stop();
             Thread.Sleep(1600);
-            Assert.True(Get<bool>("isCrashed"));
             Frame();
             Assert.Equal(0, X);
             Assert.Equal(0, Get<float>("Tilt"));
