@@ -576,12 +576,12 @@ namespace DestinedToFall
 
             // GUI
             string text = (WheelPosition.X / 64) < 100 ? $"{Math.Floor(WheelPosition.X / 64)}m" : "You Win!";
-            // Measured in font pixels and multiplied by 4 to match the scale-4 text, right-aligned
-            // 2 px from the edge.
-            sb.DrawString(Font, text, new Vector2(InternalResolution.X - Font.MeasureString(text).X - 2, 2) * 4, Color.White, 0, Vector2.Zero, new Vector2(4), SpriteEffects.None, 0);
+            // Measured in font pixels and multiplied by ZOOM to match the text's scale,
+            // right-aligned 2 px from the edge.
+            sb.DrawString(Font, text, new Vector2(InternalResolution.X - Font.MeasureString(text).X - 2, 2) * ZOOM, Color.White, 0, Vector2.Zero, new Vector2(ZOOM), SpriteEffects.None, 0);
 
             if (Math.Floor(WheelPosition.X / 64) == 69)
-                sb.DrawString(Font, "nice", new Vector2(InternalResolution.X - Font.MeasureString("nice").X - 2, Font.MeasureString(text).Y + 4) * 4, Color.White, 0, Vector2.Zero, new Vector2(4), SpriteEffects.None, 0);
+                sb.DrawString(Font, "nice", new Vector2(InternalResolution.X - Font.MeasureString("nice").X - 2, Font.MeasureString(text).Y + 4) * ZOOM, Color.White, 0, Vector2.Zero, new Vector2(ZOOM), SpriteEffects.None, 0);
 
             
             // The spook timer and fade are advanced here in Draw, so their length follows the draw
@@ -594,8 +594,8 @@ namespace DestinedToFall
                 if (spookAlpha > 0)
                 {
                     sb.DrawString(Font, spook, new Vector2(InternalResolution.X / 2 - Font.MeasureString(spook).X / 2,
-                                                                InternalResolution.Y / 2 - Font.MeasureString(spook).Y / 2) * 4,
-                                                                Color.White * spookAlpha, 0, Vector2.Zero, new Vector2(4), SpriteEffects.None, 0);
+                                                                InternalResolution.Y / 2 - Font.MeasureString(spook).Y / 2) * ZOOM,
+                                                                Color.White * spookAlpha, 0, Vector2.Zero, new Vector2(ZOOM), SpriteEffects.None, 0);
 
                     if (spookFrameTimer > 0)
                         spookFrameTimer--;
