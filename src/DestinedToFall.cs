@@ -274,7 +274,7 @@ namespace DestinedToFall
 
             // Copied before movement so that a change in position can decide whether the cycle
             // sound plays.
-            Vector2 previousPosition = new Vector2(WheelPosition.X, WheelPosition.Y);
+            Vector2 previousPosition = WheelPosition;
 
             // Keyboard input
             if (!isCrashed)
@@ -405,7 +405,7 @@ namespace DestinedToFall
 
                 // Shows the line for one second per three words, with a one-second minimum: five
                 // words gives 120 frames.
-                spookFrameTimer = Math.Max(60, (int)(((float)spook.Count(x => x == ' ') + 1) / 3f * 60));
+                spookFrameTimer = Math.Max(60, (int)((spook.Count(x => x == ' ') + 1) / 3f * 60));
             }
 
             // Nein, gehen Sie nach rechts.
